@@ -17,7 +17,7 @@ public class DoorSound : MonoBehaviour
 
     public virtual void PlaySound()
     {
-
+        audio.PlayOneShot(openDoor, 1.9f);
     }
 
     public DoorSound() {}

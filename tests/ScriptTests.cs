@@ -434,4 +434,18 @@ public class ScriptTests : IDisposable
         room.Start();
         Assert.Equal(1, Played("wind"));
     }
+
+    [Fact]
+    public void ADoorSoundRequestPlaysOnceAndIsCleared()
+    {
+        GameObject obj = Make("Door");
+        obj.AddComponent<AudioSource>();
+        DoorSound door = obj.AddComponent<DoorSound>();
+        door.openDoor = Clip("creak");
+        DoorSound.open = true;
+        door.Update();
+        door.Update();
+        Assert.Equal(1, Played("creak"));
+        Assert.False(DoorSound.open);
+    }
 }
