@@ -589,12 +589,12 @@ public class MoveItemHandler : MonoBehaviour
 
             hideTimer += Time.deltaTime;
 
-            // Checked in the same frame as the GivePoints call below, which clears getPoint first,
-            // so the hide branch only passes if 0.3 seconds have gone by in that single frame.
+            // 0.3 seconds after the drop the item is hidden once; pointGotten keeps it from repeating.
             if(hideTimer >= 0.3f)
             {
-                if(getPoint)
+                if(!pointGotten)
                 {
+                    pointGotten = true;
                     transform.position = new Vector3(transform.position.x, transform.position.y, -3);
                     texture.guiTexture.SendMessage("HideItem");
                 }

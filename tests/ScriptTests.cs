@@ -371,6 +371,18 @@ public class ScriptTests : IDisposable
     }
 
     [Fact]
+    public void APlacedPieceHidesItsSpotAfterAMoment()
+    {
+        MoveItemHandler piece = Piece();
+        Spot().OnMouseEnter();
+        piece.OnMouseUp();
+        Frames(0.5f, piece.Update);
+        Assert.Equal(1, Inventory.PicturePuzzlePoint);
+        Assert.Equal(-3, piece.transform.position.z);
+        Assert.Null(GameObject.FindGameObjectWithTag("Spot"));
+    }
+
+    [Fact]
     public void APieceDroppedInTheDollPuzzleGivesADollPoint()
     {
         Make("Dolls").AddComponent<DollsActive>().Start();
