@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 [global::System.Serializable]
 public class DoorSound : MonoBehaviour
@@ -19,8 +18,6 @@ public class DoorSound : MonoBehaviour
     {
         audio.PlayOneShot(openDoor, 1.9f);
     }
-
-    public DoorSound() {}
 
     public AudioClip openDoor;
     [global::System.NonSerialized]
@@ -64,8 +61,6 @@ public class Enable : MonoBehaviour
         }
     }
 
-    public Enable() {}
-
     private float changeTimer;
     private float finishTimer;
     public Texture2D[] imageOptions;
@@ -82,8 +77,6 @@ public class GardenDoor : MonoBehaviour
             Application.LoadLevel(levelToLoad);
         }
     }
-
-    public GardenDoor() { }
 
     public string levelToLoad;
 }
@@ -150,8 +143,6 @@ public class GardenTool : MonoBehaviour
         }
     }
 
-    public GardenTool() {}
-
     public float moveX;
     public float moveY;
     private bool pressed;
@@ -183,8 +174,6 @@ public class HitTest : MonoBehaviour
     {
         Destroy(gameObject);
     }
-
-    public HitTest() {}
 
     public GUITexture texture;
 }
@@ -219,8 +208,6 @@ public class Cubbord : MonoBehaviour
         }
     }
 
-    public Cubbord() {}
-
     public Texture2D[] imageOptions;
     public GUITexture imageAdminGUI;
     public AudioClip moveItem;
@@ -234,8 +221,6 @@ public class DollsActive : MonoBehaviour
     {
         Inventory.dollsActive = true;
     }
-
-    public DollsActive() {}
 }
 
 [global::System.Serializable]
@@ -250,8 +235,6 @@ public class DollsPressed : MonoBehaviour
         }
     }
 
-    public DollsPressed() {}
-
     public string levelToLoad;
 }
 
@@ -262,8 +245,6 @@ public class Inv_Meny : MonoBehaviour
     {
         Object.DontDestroyOnLoad(transform.gameObject);
     }
-
-    public Inv_Meny() {}
 }
 
 [global::System.Serializable]
@@ -285,8 +266,6 @@ public class Oven : MonoBehaviour
             imageAdminGUI.texture = imageOptions[1];
         }
     }
-
-    public Oven() {}
 
     public Texture2D[] imageOptions;
     public GUITexture imageAdminGUI;
@@ -317,8 +296,6 @@ public class Vase : MonoBehaviour
             imageAdminGUI.texture = imageOptions[1];
         }
     }
-
-    public Vase() {}
 
     public Texture2D[] imageOptions;
     public GUITexture imageAdminGUI;
@@ -403,8 +380,6 @@ public class Inventory : MonoBehaviour
         }
     }
 
-    public Inventory() {}
-
     /// <summary>
     /// Statics keep progress across LoadLevel regardless of which objects survive; NonSerialized
     /// keeps them out of the inspector and scene data.
@@ -445,8 +420,6 @@ public class Inventory_Klikked : MonoBehaviour
         // or VaseKnust; a name with no matching method logs an error from SendMessage.
         inventoryObject.GetComponent<Inventory>().SendMessage(functionToRun);
     }
-
-    public Inventory_Klikked() {}
 
     public string functionToRun;
     private GameObject inventoryObject;
@@ -514,8 +487,6 @@ public class Key : MonoBehaviour
         Inventory.vaseOpened = true;
     }
 
-    public Key() {}
-
     public float moveX;
     public float moveY;
     private bool pressed;
@@ -530,8 +501,6 @@ public class KitchenDoor : MonoBehaviour
     {
         Application.LoadLevel(levelToLoad);
     }
-
-    public KitchenDoor() {}
 
     public string levelToLoad;
 }
@@ -682,8 +651,6 @@ public class MoveItemHandler : MonoBehaviour
         // so that the image dosent interfer with others.
     }
 
-    public MoveItemHandler() {}
-
     private bool itemHasBeenPlaced;
     private bool dropped;
     private float adjustmentSpeed;
@@ -741,8 +708,6 @@ public class MoveObject : MonoBehaviour
         audio.PlayOneShot(moveItem, 1.9f);
     }
 
-    public MoveObject() {}
-
     public float moveX;
     public float moveY;
     private bool pressed;
@@ -768,8 +733,6 @@ public class OpenDoorGardenTool : MonoBehaviour
             Application.LoadLevel("Garden");
         }
     }
-
-    public OpenDoorGardenTool() {}
 }
 
 [global::System.Serializable]
@@ -788,8 +751,6 @@ public class PicturePortalPressed : MonoBehaviour
             Application.LoadLevel("Puzzle_Girl_Picture_Done");
         }
     }
-
-    public PicturePortalPressed() {}
 }
 
 [global::System.Serializable]
@@ -799,8 +760,6 @@ public class PortalPressed : MonoBehaviour
     {
         Application.LoadLevel(levelToLoad);
     }
-
-    public PortalPressed() {}
 
     public string levelToLoad;
 }
@@ -812,8 +771,6 @@ public class RoomSound : MonoBehaviour
     {
         audio.PlayOneShot(openDoor, 8.01f);
     }
-
-    public RoomSound() {}
 
     public AudioClip openDoor;
 }
@@ -857,8 +814,6 @@ public class StartChat : MonoBehaviour
         Debug.Log(chatStage);
     }
 
-    public StartChat() {}
-
     public Texture2D[] imageOptions;
     public GUITexture imageAdminGUI;
     private int chatStage;
@@ -874,8 +829,6 @@ public class VinesDoor : MonoBehaviour
             Application.LoadLevel(levelToLoad);
         }
     }
-
-    public VinesDoor() {}
 
     public string levelToLoad;
 }
