@@ -7,7 +7,7 @@ public class DoorSound : MonoBehaviour
     {
         // A static flag lets any script ask for the sound; it's cleared before playing so one
         // request plays once.
-        if ((DoorSound.open))
+        if (DoorSound.open)
         {
             DoorSound.open = false;
             PlaySound();
@@ -38,7 +38,7 @@ public class Enable : MonoBehaviour
         // The picture is shown once 4 points are reached and stays until the timer passes 3
         // seconds; after 4 seconds PicturePuzzlePoint is forced to 11, which Inventory.Update
         // turns into a load of "bedroom".
-        if ((Inventory.PicturePuzzlePoint >= 4 && !(changeTimer >= 3f)))
+        if (Inventory.PicturePuzzlePoint >= 4 && changeTimer < 3f)
         {
             imageAdminGUI.texture = imageOptions[0];
             guiTexture.enabled = true;
@@ -47,7 +47,7 @@ public class Enable : MonoBehaviour
         }
         // Once past 3 seconds the timer keeps running here on its own, because the first branch no
         // longer adds to it.
-        if ((!(changeTimer <= 3f)))
+        if (changeTimer > 3f)
         {
             changeTimer += Time.deltaTime;
 
@@ -55,7 +55,7 @@ public class Enable : MonoBehaviour
         }
         // Keeps assigning 11 every frame after 4 seconds; Inventory only reacts to the first time
         // it sees 11.
-        if ((!(changeTimer <= 4f)))
+        if (changeTimer > 4f)
         {
             Inventory.PicturePuzzlePoint = 11;
         }
@@ -108,21 +108,21 @@ public class GardenTool : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((pressed))
+        if (pressed)
         {
-            if ((!(transform.position.y >= moveY)))
+            if (transform.position.y < moveY)
             {
                 transform.Translate(0f, adjustmentSpeed, 0f);
             }
-            if ((!(transform.position.y <= moveY)))
+            if (transform.position.y > moveY)
             {
                 transform.Translate(0f, -adjustmentSpeed, 0f);
             }
-            if ((!(transform.position.x >= moveX)))
+            if (transform.position.x < moveX)
             {
                 transform.Translate(adjustmentSpeed, 0f, 0f);
             }
-            if ((!(transform.position.x <= moveX)))
+            if (transform.position.x > moveX)
             {
                 transform.Translate(-adjustmentSpeed, 0f, 0f);
             }
@@ -192,7 +192,7 @@ public class Cubbord : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        if ((Inventory.cubbordOpened))
+        if (Inventory.cubbordOpened)
         {
             imageAdminGUI.texture = imageOptions[0];
 
@@ -229,7 +229,7 @@ public class DollsPressed : MonoBehaviour
     public virtual void OnMouseDown()
     {
         // The doll puzzle can be entered again until DollPuzzlePoint reaches exactly 5.
-        if ((!(Inventory.DollPuzzlePoint == 5)))
+        if (Inventory.DollPuzzlePoint != 5)
         {
             Application.LoadLevel(levelToLoad);
         }
@@ -257,7 +257,7 @@ public class Oven : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((Inventory.ovenOpened))
+        if (Inventory.ovenOpened)
         {
             imageAdminGUI.texture = imageOptions[0];
         }
@@ -281,7 +281,7 @@ public class Vase : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((Inventory.vaseOpened))
+        if (Inventory.vaseOpened)
         {
             imageAdminGUI.texture = imageOptions[0];
             if (play)
@@ -337,13 +337,13 @@ public class Inventory : MonoBehaviour
     {
         // Only the exact value 11 triggers the jump; Enable sets 11 directly, so a count that
         // passes 11 by increments alone never loads the bedroom.
-        if ((PicturePuzzlePoint == 11 && !loadedAfterPictureP))
+        if (PicturePuzzlePoint == 11 && !loadedAfterPictureP)
         {
             Application.LoadLevel("bedroom");
             loadedAfterPictureP = true;
         }
         // Clearing dollsActive here sends later GivePoints calls back to PicturePuzzlePoint.
-        if ((DollPuzzlePoint == 5 && !loadedAfterDollP))
+        if (DollPuzzlePoint == 5 && !loadedAfterDollP)
         {
             Application.LoadLevel("bedroom");
             loadedAfterDollP = true;
@@ -455,21 +455,21 @@ public class Key : MonoBehaviour
             transform.position = new Vector3(transform.position.x, transform.position.y, 3);
         }
 
-        if ((pressed))
+        if (pressed)
         {
-            if ((!(transform.position.y >= moveY)))
+            if (transform.position.y < moveY)
             {
                 transform.Translate(0f, adjustmentSpeed, 0f);
             }
-            if ((!(transform.position.y <= moveY)))
+            if (transform.position.y > moveY)
             {
                 transform.Translate(0f, -adjustmentSpeed, 0f);
             }
-            if ((!(transform.position.x >= moveX)))
+            if (transform.position.x < moveX)
             {
                 transform.Translate(adjustmentSpeed, 0f, 0f);
             }
-            if ((!(transform.position.x <= moveX)))
+            if (transform.position.x > moveX)
             {
                 transform.Translate(-adjustmentSpeed, 0f, 0f);
             }
@@ -478,7 +478,7 @@ public class Key : MonoBehaviour
 
     public virtual void OnMouseDown()
     {
-        if ((!pressed))
+        if (!pressed)
         {
             audio.PlayOneShot(takeKey, 1.9f);
         }
@@ -536,22 +536,22 @@ public class MoveItemHandler : MonoBehaviour
         // After a drop on the target the item drifts toward the guide point at adjustmentSpeed per
         // frame; with fixed 0.006 steps it can overshoot and move back and forth around the
         // target.
-        if ((itemHasBeenPlaced && dropped))
+        if (itemHasBeenPlaced && dropped)
         {
-            if ((!(transform.position.y >= positionGuideY)))
+            if (transform.position.y < positionGuideY)
             {
                 transform.Translate(0f, adjustmentSpeed, 0f);
 
             }
-            if ((!(transform.position.y <= positionGuideY)))
+            if (transform.position.y > positionGuideY)
             {
                 transform.Translate(0f, -adjustmentSpeed, 0f);
             }
-            if ((!(transform.position.x >= positionGuideX)))
+            if (transform.position.x < positionGuideX)
             {
                 transform.Translate(adjustmentSpeed, 0f, 0f);
             }
-            if ((!(transform.position.x <= positionGuideX)))
+            if (transform.position.x > positionGuideX)
             {
                 transform.Translate(-adjustmentSpeed, 0f, 0f);
             }
@@ -612,7 +612,7 @@ public class MoveItemHandler : MonoBehaviour
     { // Moves the image on drag.
 
         // A placed item can't be dragged again.
-        if ((itemHasBeenPlaced))
+        if (itemHasBeenPlaced)
         {
             return;
         }
@@ -633,7 +633,7 @@ public class MoveItemHandler : MonoBehaviour
     public virtual void OnMouseUp()
     {
 
-        if ((itemHasBeenPlaced))
+        if (itemHasBeenPlaced)
         {
             // if the image is placed at the right place
             transform.localScale = new Vector3(scaleXpressD, transform.localScale.y, transform.localScale.z);
@@ -641,7 +641,7 @@ public class MoveItemHandler : MonoBehaviour
             dropped = true;
         }
 
-        if ((itemHasBeenPlaced == false))
+        if (itemHasBeenPlaced == false)
         {
             // if image is not placed at the right place
             transform.position = new Vector3(transform.position.x, transform.position.y, 3);
@@ -681,21 +681,21 @@ public class MoveObject : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((pressed))
+        if (pressed)
         {
-            if ((!(transform.position.y >= moveY)))
+            if (transform.position.y < moveY)
             {
                 transform.Translate(0f, adjustmentSpeed, 0f);
             }
-            if ((!(transform.position.y <= moveY)))
+            if (transform.position.y > moveY)
             {
                 transform.Translate(0f, -adjustmentSpeed, 0f);
             }
-            if ((!(transform.position.x >= moveX)))
+            if (transform.position.x < moveX)
             {
                 transform.Translate(adjustmentSpeed, 0f, 0f);
             }
-            if ((!(transform.position.x <= moveX)))
+            if (transform.position.x > moveX)
             {
                 transform.Translate(-adjustmentSpeed, 0f, 0f);
             }
@@ -728,7 +728,7 @@ public class OpenDoorGardenTool : MonoBehaviour
 
     public virtual void OnMouseDown()
     {
-        if ((Inventory.GardenTool))
+        if (Inventory.GardenTool)
         {
             Application.LoadLevel("Garden");
         }
@@ -741,12 +741,12 @@ public class PicturePortalPressed : MonoBehaviour
     public virtual void OnMouseDown()
     {
         // The two checks split on 10 so exactly one scene loads per click.
-        if ((!(Inventory.PicturePuzzlePoint >= 10)))
+        if (Inventory.PicturePuzzlePoint < 10)
         {
             Application.LoadLevel("Puzzle_Girl_Picture");
         }
 
-        if ((Inventory.PicturePuzzlePoint >= 10))
+        if (Inventory.PicturePuzzlePoint >= 10)
         {
             Application.LoadLevel("Puzzle_Girl_Picture_Done");
         }
@@ -789,20 +789,20 @@ public class StartChat : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        if ((chatStage == 1))
+        if (chatStage == 1)
         {
             imageAdminGUI.texture = imageOptions[0];
 
         }
-        if ((chatStage == 2))
+        if (chatStage == 2)
         {
             imageAdminGUI.texture = imageOptions[1];
         }
-        if ((chatStage == 3))
+        if (chatStage == 3)
         {
             imageAdminGUI.texture = imageOptions[2];
         }
-        if ((chatStage == 4))
+        if (chatStage == 4)
         {
             Application.LoadLevel("Halway");
         }
@@ -824,7 +824,7 @@ public class VinesDoor : MonoBehaviour
 {
     public virtual void OnMouseDown()
     {
-        if ((Inventory.GardenTool))
+        if (Inventory.GardenTool)
         {
             Application.LoadLevel(levelToLoad);
         }
